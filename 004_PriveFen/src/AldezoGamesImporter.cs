@@ -213,7 +213,7 @@ namespace PriveFen
 
 					// The game name is the text before the first comma, e.g. "Logic, description"
 					// gives "Logic". A name made only of commas makes First throw.
-					var titleRuDescription = app.DisplayName.Split(",", StringSplitOptions.RemoveEmptyEntries);
+					var titleRuDescription = app.DisplayName.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
 					var gameName = titleRuDescription.First();
 

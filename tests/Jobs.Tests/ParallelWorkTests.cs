@@ -1,0 +1,61 @@
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Threading;
+using JalteVan;
+using Xunit;
+
+namespace Jobs.Tests
+{
+    public class ParallelWorkTests
+    {
+        [Fact]
+        public void ProcessesEachItemOnceWithinThreadLimit()
+        {
+            var processed = new ConcurrentBag<int>();
+            int running = 0, mostRunning = 0;
+            using var complete = new ManualResetEventSlim();
+
+            var work = new ParallelWork<int>(new ConcurrentBag<int>(Enumerable.Range(1, 12)), item =>
+            {
+                int now = Interlocked.Increment(ref running);
+                InterlockedMax(ref mostRunning, now);
+                Thread.Sleep(30);
+                processed.Add(item);
+                Interlocked.Decrement(ref running);
+            }, 3);
+            work.Complete += (s, e) => complete.Set();
+            work.Wait();
+
+            Assert.True(work.Completed);
+            Assert.True(complete.Wait(5000));
+            Assert.Equal(Enumerable.Range(1, 12), processed.OrderBy(x => x));
+            Assert.InRange(mostRunning, 1, 3);
+        }
+
+        [Fact]
+        public void CancellingStopsTakingNewItems()
+        {
+            using var cancellation = new CancellationTokenSource();
+            var processed = new ConcurrentBag<int>();
+
+            var work = new ParallelWork<int>(new ConcurrentBag<int>(Enumerable.Range(1, 100)), item =>
+            {
+                processed.Add(item);
+                cancellation.Cancel();
+            }, 2, cancellation.Token);
+            work.Wait();
+
+            Assert.True(work.Completed);
+            Assert.Empty(work.Sources);
+            Assert.InRange(processed.Count, 1, 2);
+        }
+
+        private static void InterlockedMax(ref int target, int value)
+        {
+            int seen;
+            while ((seen = target) < value && Interlocked.CompareExchange(ref target, value, seen) != seen)
+            {
+            }
+        }
+    }
+}
