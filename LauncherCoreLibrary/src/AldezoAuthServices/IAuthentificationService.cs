@@ -1,0 +1,9 @@
+namespace AldezoAuthServices
+{
+    /// <summary>
+    /// Signs the user in.
+    /// </summary>
+    public interface IAuthentificationService
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace LauncherCoreLibrary.Services
+{
+    /// <summary>
+    /// Information about the display.
+    /// </summary>
+    public interface IDisplayInfo
+    {
+    }
+}

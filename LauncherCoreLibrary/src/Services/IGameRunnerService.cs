@@ -1,0 +1,9 @@
+namespace LauncherCoreLibrary.Services
+{
+    /// <summary>
+    /// Runs installed games.
+    /// </summary>
+    public interface IGameRunnerService
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace LauncherCoreLibrary.Services
+{
+    /// <summary>
+    /// Updates installed games.
+    /// </summary>
+    public interface IGameUpdaterService
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace LauncherCoreLibrary.Services
+{
+    /// <summary>
+    /// Information about the screen resolution.
+    /// </summary>
+    public interface IResolutionInfo
+    {
+    }
+}

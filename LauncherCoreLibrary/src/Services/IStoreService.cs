@@ -1,0 +1,9 @@
+namespace LauncherCoreLibrary.Services
+{
+    /// <summary>
+    /// The store of games.
+    /// </summary>
+    public interface IStoreService
+    {
+    }
+}
