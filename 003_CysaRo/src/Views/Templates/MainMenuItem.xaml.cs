@@ -103,5 +103,14 @@ namespace CysaRo.Views.Templates
             // Registers the item so later selections in its group can deselect it.
             Items.Add(this);
         }
+
+        /// <summary>
+        /// Selects this item through IsSelected, so the others of its group are cleared; the
+        /// button then runs ClickCommand.
+        /// </summary>
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+            IsSelected = true;
+        }
     }
 }

@@ -91,7 +91,8 @@ public partial class Carousel : UserControl
         // At index 0 it stays on the first item; with no selection (-1) it does nothing.
         if(currentIndex > 0) currentIndex--;
 
-        ChangeSelectedContent(Contents[currentIndex]);
+        // Selecting the item shows it through ListView_SelectionChanged.
+        ListContents.SelectedItem = Contents[currentIndex];
     }
 
     private void RightButton_PreviewMouseUp(object sender, MouseButtonEventArgs e)
@@ -99,10 +100,11 @@ public partial class Carousel : UserControl
         var currentSelected = (IPageContent)ListContents.SelectedItem;
         var currentIndex = Contents.IndexOf(currentSelected);
         // At the last index it stays put; with no selection, IndexOf gives -1, so the first item
-        // is shown.
+        // is selected.
         if(currentIndex < Contents.Count - 1) currentIndex++;
 
-        ChangeSelectedContent(Contents[currentIndex]);
+        // Selecting the item shows it through ListView_SelectionChanged.
+        ListContents.SelectedItem = Contents[currentIndex];
     }
 
     #endregion
