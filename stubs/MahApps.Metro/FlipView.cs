@@ -11,15 +11,12 @@ namespace MahApps.Metro.Controls
     /// </summary>
     public class FlipView : Selector
     {
-        static FlipView()
+        private static readonly ControlTemplate SelectedItemTemplate = CreateTemplate();
+
+        public FlipView()
         {
-            var presenter = new FrameworkElementFactory(typeof(ContentPresenter));
-            presenter.SetBinding(ContentPresenter.ContentProperty,
-                new Binding(nameof(SelectedItem)) { RelativeSource = RelativeSource.TemplatedParent });
-            presenter.SetBinding(ContentPresenter.ContentTemplateProperty,
-                new Binding(nameof(ItemTemplate)) { RelativeSource = RelativeSource.TemplatedParent });
-            TemplateProperty.OverrideMetadata(typeof(FlipView),
-                new FrameworkPropertyMetadata(new ControlTemplate(typeof(FlipView)) { VisualTree = presenter }));
+            // Set locally, so that the ItemsControl theme style, which would show every item, is not used.
+            Template = SelectedItemTemplate;
         }
 
         /// <summary>
@@ -29,6 +26,18 @@ namespace MahApps.Metro.Controls
         {
             if (Items.Count > 0)
                 SelectedIndex = (SelectedIndex + 1) % Items.Count;
+        }
+
+        private static ControlTemplate CreateTemplate()
+        {
+            var presenter = new FrameworkElementFactory(typeof(ContentPresenter));
+            presenter.SetBinding(ContentPresenter.ContentProperty,
+                new Binding(nameof(SelectedItem)) { RelativeSource = RelativeSource.TemplatedParent });
+            presenter.SetBinding(ContentPresenter.ContentTemplateProperty,
+                new Binding(nameof(ItemTemplate)) { RelativeSource = RelativeSource.TemplatedParent });
+            var template = new ControlTemplate(typeof(FlipView)) { VisualTree = presenter };
+            template.Seal();
+            return template;
         }
     }
 }
