@@ -21,38 +21,47 @@ namespace Downloader
         public event EventHandler<DownloadProgressChangedEventArgs>? DownloadProgressChanged;
 
         /// <summary>
-        /// Occurs once the whole file is written.
+        /// Occurs once the whole file is written, or the download has failed.
         /// </summary>
         public event EventHandler<AsyncCompletedEventArgs>? DownloadFileCompleted;
 
         /// <summary>
         /// Downloads <paramref name="url"/> into <paramref name="fileName"/>, overwriting it.
-        /// The task faults when the server answers with an error status.
+        /// A failure, such as an error status, does not fault the task: DownloadFileCompleted
+        /// reports it in its Error.
         /// </summary>
         public async Task DownloadFileTaskAsync(string url, string fileName)
         {
-            using var response = await _client.GetAsync(url, HttpCompletionOption.ResponseHeadersRead);
-            response.EnsureSuccessStatusCode();
-            long? total = response.Content.Headers.ContentLength;
-
-            using (var source = await response.Content.ReadAsStreamAsync())
-            using (var target = new FileStream(fileName, FileMode.Create, FileAccess.Write))
+            try
             {
-                var started = DateTime.UtcNow;
-                var buffer = new byte[81920];
-                long received = 0;
-                int read;
-                while ((read = await source.ReadAsync(buffer, 0, buffer.Length)) > 0)
+                using var response = await _client.GetAsync(url, HttpCompletionOption.ResponseHeadersRead);
+                response.EnsureSuccessStatusCode();
+                long? total = response.Content.Headers.ContentLength;
+
+                using (var source = await response.Content.ReadAsStreamAsync())
+                using (var target = new FileStream(fileName, FileMode.Create, FileAccess.Write))
                 {
-                    await target.WriteAsync(buffer, 0, read);
-                    received += read;
-                    double seconds = Math.Max((DateTime.UtcNow - started).TotalSeconds, 0.001);
-                    DownloadProgressChanged?.Invoke(this, new DownloadProgressChangedEventArgs
+                    var started = DateTime.UtcNow;
+                    var buffer = new byte[81920];
+                    long received = 0;
+                    int read;
+                    while ((read = await source.ReadAsync(buffer, 0, buffer.Length)) > 0)
                     {
-                        ProgressPercentage = total > 0 ? received * 100.0 / total.Value : 0,
-                        AverageBytesPerSecondSpeed = received / seconds
-                    });
+                        await target.WriteAsync(buffer, 0, read);
+                        received += read;
+                        double seconds = Math.Max((DateTime.UtcNow - started).TotalSeconds, 0.001);
+                        DownloadProgressChanged?.Invoke(this, new DownloadProgressChangedEventArgs
+                        {
+                            ProgressPercentage = total > 0 ? received * 100.0 / total.Value : 0,
+                            AverageBytesPerSecondSpeed = received / seconds
+                        });
+                    }
                 }
+            }
+            catch (Exception ex)
+            {
+                DownloadFileCompleted?.Invoke(this, new AsyncCompletedEventArgs(ex, false, null));
+                return;
             }
 
             DownloadFileCompleted?.Invoke(this, new AsyncCompletedEventArgs(null, false, null));

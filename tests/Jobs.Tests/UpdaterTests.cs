@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using AppUpdaterLibrary.Impl;
@@ -91,6 +92,34 @@ namespace Jobs.Tests
 
             Assert.False(MakeUpdater("1.0.0.0", "1.1.0.0", "/missing.zip", downloader).TryUpdate());
             Assert.False(downloader.IsCompleted);
+        }
+
+        [Fact]
+        public void UpdateFailsWhenOldFolderCannotBeDeleted()
+        {
+            InstallOldVersion();
+            string locked = Path.Combine(_target, "Old", "locked.txt");
+            Directory.CreateDirectory(Path.Combine(_target, "Old"));
+            File.WriteAllText(locked, "");
+            // An immutable file stands in for one in use on Windows: deleting Old fails.
+            Chattr("+i", locked);
+            try
+            {
+                Assert.ThrowsAny<Exception>(() => SelfUpdater.Update(new UpdateContext(_server.BaseUri + "/app.zip", "app", _target, false)));
+                Assert.False(MakeUpdater("1.0.0.0", "1.1.0.0", "/app.zip", new HttpUpdateDownloader()).TryUpdate());
+                Assert.Equal("old", File.ReadAllText(Path.Combine(_target, "app.txt")));
+            }
+            finally
+            {
+                Chattr("-i", locked);
+            }
+        }
+
+        private static void Chattr(string flag, string path)
+        {
+            using var chattr = Process.Start("chattr", new[] { flag, path });
+            chattr.WaitForExit();
+            Assert.Equal(0, chattr.ExitCode);
         }
 
         private AppUpdater MakeUpdater(string installed, string available, string packagePath, IUpdateDownloader downloader)

@@ -26,6 +26,7 @@ namespace SelfUpdaterLibrary
             FastZip fastZip = new();
             string oldDir = CreateOldDir(context);
             fastZip.ExtractZip(archive, context.TargetDirectory, FastZip.Overwrite.Prompt, f=>ConfirmDelegate(f,oldDir,context), null, null, true, true);
+            File.Delete(archive);
             if (context.Reload)
             {
                 Process.Start(context.ExecutabeFilePath);
@@ -65,7 +66,7 @@ namespace SelfUpdaterLibrary
                 }
                 catch (Exception)
                 {
-                    return CreateOldDir(context);
+                    throw;
                 }
             }
 

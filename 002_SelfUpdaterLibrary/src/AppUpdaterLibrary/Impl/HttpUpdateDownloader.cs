@@ -35,6 +35,7 @@ namespace AppUpdaterLibrary.Impl
         /// </summary>
         /// <param name="packageLink">Link to package.</param>
         /// <returns>Path to downloaded archive.</returns>
+        /// <exception cref="InvalidOperationException">The download failed or was cancelled.</exception>
         public string DownloadPackage(string packageLink)
         {
             this.ProgessPercentage = 0;
@@ -48,6 +49,10 @@ namespace AppUpdaterLibrary.Impl
             ds.DownloadProgressChanged += this.Ds_DownloadProgressChanged;
             Task task = ds.DownloadFileTaskAsync(packageLink, filename);
             task.Wait();
+            if (!this.IsCompleted)
+            {
+                throw new InvalidOperationException("Package download failed: " + packageLink);
+            }
             return filename;
         }
 
@@ -60,7 +65,7 @@ namespace AppUpdaterLibrary.Impl
 
         private void Ds_DownloadFileCompleted(object? sender, AsyncCompletedEventArgs e)
         {
-            this.IsCompleted = true;
+            this.IsCompleted = e.Error == null && !e.Cancelled;
         }
     }
 }

@@ -45,7 +45,7 @@ namespace AppUpdaterLibrary.Impl
                 }
                 catch (Exception)
                 {
-                    return CreateOldDir(targetDirectory);
+                    throw;
                 }
             }
 

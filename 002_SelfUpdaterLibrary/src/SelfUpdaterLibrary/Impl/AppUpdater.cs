@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 
 namespace SelfUpdaterLibrary.Impl
 {
@@ -36,6 +37,7 @@ namespace SelfUpdaterLibrary.Impl
             {
                 string archive = _downloader.DownloadPackage(_updateInfo.PackageLink);
                 _installer.InstallUpdate(archive, _localInfo.Directory);
+                File.Delete(archive);
 
                 return true;
             }
