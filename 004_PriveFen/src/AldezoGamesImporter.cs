@@ -88,10 +88,10 @@ namespace PriveFen
 				_logger.Debug($"Finded {apps.Count} games");
 
 				// All copies finish before any uninstaller starts, so no uninstaller removes files
-				// still being copied.
-				ImportOtherGames(apps);
+				// still being copied. Only the apps that were copied are uninstalled.
+				var copiedApps = ImportOtherGames(apps);
 
-				foreach (var app in apps)
+				foreach (var app in copiedApps)
 				{
 					Uninstall(app);
 				}
@@ -173,7 +173,7 @@ namespace PriveFen
 
 				// Not awaited, so an uninstaller may still be running after Completed fires; runas
 				// asks for elevation.
-				Process.Start(process);
+				Process.Start(process)?.Dispose();
 
 				_logger.Debug("Uninstall process runned. NoWait.");
 			}
@@ -184,8 +184,10 @@ namespace PriveFen
 
 		}
 
-		private void ImportOtherGames(List<InstalledApp> apps)
+		private List<InstalledApp> ImportOtherGames(List<InstalledApp> apps)
 		{
+			var copiedApps = new List<InstalledApp>();
+
 			foreach (var app in apps)
 			{
 				_logger.Debug("Import game " + app.DisplayName + " from location " + app.Location);
@@ -235,12 +237,15 @@ namespace PriveFen
 					_logger.Debug("Writed");
 
 					CurrentGameProcessing.State = ImportingState.Copied;
+					copiedApps.Add(app);
 				}
 				catch (Exception ex)
 				{
 					_logger.Error(ex, "Import game failed");
 				}
 			}
+
+			return copiedApps;
 		}
 
 		private static void CopyFilesRecursively(string sourcePath, string targetPath)

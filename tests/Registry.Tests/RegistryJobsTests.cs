@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using AppFinderLibrary;
 using Microsoft.Win32;
 using NLog;
@@ -97,6 +99,25 @@ namespace Registry.Tests
             Assert.Equal(ImportingState.NotFinded, states["Sport, a ball game"].State);
             Assert.False(Directory.Exists(Path.Combine(_root, "Games", "Sport")));
             Assert.True(importer.IsCompleted);
+        }
+
+        [Fact]
+        public void ImportExistGames_FailedCopyLeavesGameInstalled()
+        {
+            var install = Path.Combine(_root, "LogicInstall");
+            var uninstalled = Path.Combine(_root, "uninstalled");
+            Directory.CreateDirectory(install);
+            File.WriteAllText(Path.Combine(install, "unins000.exe"), "#!/bin/sh\ntouch '" + uninstalled + "'\n");
+            Process.Start("chmod", "+x " + Path.Combine(install, "unins000.exe")).WaitForExit();
+            AddEntry("Logic, a puzzle game", install);
+            // A file where the Games folder belongs makes the copy fail.
+            File.WriteAllText(Path.Combine(_root, "Games"), "");
+
+            var (importer, states) = Import();
+            Thread.Sleep(1000);
+
+            Assert.Equal(ImportingState.Coping, states["Logic, a puzzle game"].State);
+            Assert.False(File.Exists(uninstalled));
         }
 
         /// <summary>
