@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -16,6 +17,7 @@ namespace JalteVan
         private readonly Task _workingTasksCleaner;
 
         private List<Task> _activeTasks;
+        private readonly List<Exception> _exceptions = new();
 
         public ConcurrentBag<T> Sources { get; }
 
@@ -53,11 +55,23 @@ namespace JalteVan
             Sources.Clear();
         }
 
+        /// <summary>
+        /// Waits for Completed; throws when the action threw for any item.
+        /// </summary>
+        /// <exception cref="AggregateException">The exceptions the action threw.</exception>
         public void Wait ()
         {
             while (!Completed)
             {
                 Task.Delay(100).Wait();
+            }
+
+            lock (_activeTasks)
+            {
+                if (_exceptions.Count > 0)
+                {
+                    throw new AggregateException(_exceptions);
+                }
             }
         }
 
@@ -83,7 +97,7 @@ namespace JalteVan
 
                 if (_cancellationToken.HasValue)
                 {
-                    if (_cancellationToken.Value.IsCancellationRequested)
+                    if (_cancellationToken.Value.IsCancellationRequested && !Completed)
                     {
                         Completed = true;
                         Complete?.Invoke(this, EventArgs.Empty);
@@ -97,7 +111,7 @@ namespace JalteVan
 
                 if (_cancellationToken.HasValue)
                 {
-                    if (_cancellationToken.Value.IsCancellationRequested)
+                    if (_cancellationToken.Value.IsCancellationRequested && !Completed)
                     {
                         Completed = true;
                         Complete?.Invoke(this, EventArgs.Empty);
@@ -112,18 +126,24 @@ namespace JalteVan
                 Working();
             }
 
-            Completed = true;
-            Complete?.Invoke(this, EventArgs.Empty);
+            // Complete is raised once: not again after a cancellation or the recursive call.
+            if (!Completed)
+            {
+                Completed = true;
+                Complete?.Invoke(this, EventArgs.Empty);
+            }
         }
 
         private void CleanWorkingTasks()
         {
-            while (true)
+            // Runs until Working ends, which waits for the list to empty.
+            while (!_workingTask.IsCompleted)
             {
                 lock (_activeTasks)
                 {
                     // Takes the same lock Working holds when adding tasks, so the list is never
-                    // modified by both at once.
+                    // modified by both at once. A faulted task's exception is kept for Wait.
+                    _exceptions.AddRange(_activeTasks.Where(x => x.IsFaulted).SelectMany(x => x.Exception.InnerExceptions));
                     _activeTasks.RemoveAll(x => x.IsCompleted);
                     _activeTasks.RemoveAll(x => x.IsFaulted);
                     _activeTasks.RemoveAll(x => x.IsCanceled);

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Concurrent;
 using System.Linq;
 using System.Threading;
@@ -37,17 +38,34 @@ namespace Jobs.Tests
         {
             using var cancellation = new CancellationTokenSource();
             var processed = new ConcurrentBag<int>();
+            int completes = 0;
 
             var work = new ParallelWork<int>(new ConcurrentBag<int>(Enumerable.Range(1, 100)), item =>
             {
                 processed.Add(item);
                 cancellation.Cancel();
             }, 2, cancellation.Token);
+            work.Complete += (s, e) => Interlocked.Increment(ref completes);
             work.Wait();
+            Thread.Sleep(500);
 
             Assert.True(work.Completed);
             Assert.Empty(work.Sources);
             Assert.InRange(processed.Count, 1, 2);
+            Assert.Equal(1, completes);
+        }
+
+        [Fact]
+        public void WaitThrowsWhatTheActionThrew()
+        {
+            var work = new ParallelWork<int>(new ConcurrentBag<int>(new[] { 1, 2 }), item =>
+            {
+                if (item == 2) throw new InvalidOperationException("item 2");
+            }, 2);
+
+            var error = Assert.Throws<AggregateException>(work.Wait);
+
+            Assert.Equal("item 2", Assert.Single(error.InnerExceptions).Message);
         }
 
         private static void InterlockedMax(ref int target, int value)
