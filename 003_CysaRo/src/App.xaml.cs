@@ -150,7 +150,8 @@ namespace CysaRo
 					ShowUpdateWindow();
 
 					// Download and install run off the UI thread so the update window stays
-					// responsive. A restart follows only when TryUpdate returns true.
+					// responsive. A restart follows only when TryUpdate returns true; else the
+					// installed launcher runs on.
 					Task.Run(() =>
 					{
 						if(updater.TryUpdate())
@@ -158,6 +159,10 @@ namespace CysaRo
 							DefaultLogger.Debug("Update downloaded and installed. Begin restart.");
 							Task.Delay(2000).Wait();
 							Restart();
+						}
+						else
+						{
+							ReplaceUpdateWindow();
 						}
 					});
 				}
@@ -182,8 +187,8 @@ namespace CysaRo
 			try
 			{
 				var updateInfoProvider = _container.Get<IUpdateInfoProvider>();
-				// Built from the current working directory, not from the executable's folder.
-				string exe = Environment.CurrentDirectory + "/" + updateInfoProvider.ExeFileName;
+				// Built from the folder the update was installed into, the executable's own.
+				string exe = _container.Get<ILocalInfoProvider>().Directory + "/" + updateInfoProvider.ExeFileName;
 				DefaultLogger.Debug("Executable file: " + exe);
 				Process.Start(new ProcessStartInfo(exe, "-after_update"));
 				DefaultLogger.Debug("File runned. Shutdown.");
@@ -193,11 +198,25 @@ namespace CysaRo
 			}
 			catch(Exception ex)
 			{
-				// A failure is only logged; this process keeps running with the update window
-				// open.
+				// This process keeps running, with the main window in place of the update window.
 				DefaultLogger.Error(ex, "Restart failed!");
+				ReplaceUpdateWindow();
 			}
 			
+		}
+
+		/// <summary>
+		/// Shows the main window in place of the update window, from any thread. The main window
+		/// opens first, as closing the last window ends the application.
+		/// </summary>
+		private void ReplaceUpdateWindow()
+		{
+			_dispatcher.Invoke(() =>
+			{
+				var updateWindow = MainWindow;
+				ShowMainWindow();
+				updateWindow.Close();
+			});
 		}
 
 		private void ShowMainWindow()

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -10,10 +11,10 @@ namespace CysaRo.Views.MainViews
     public partial class GameDetails : UserControl
     {
         /// <summary>
-        /// Static, so only the first GameDetails to load starts the loop. Later instances return
-        /// early, and the loop keeps using the first instance's fields.
+        /// This instance's loop: it starts when the view loads and stops when it unloads.
         /// </summary>
-        private static Task? pageSwitcherTask;
+        private Task? pageSwitcherTask;
+        private CancellationTokenSource? pageSwitcherCancellation;
         
         private DateTime prevPageChangedTime = DateTime.Now;
         private TimeSpan swipePageContentTimeSpan = new TimeSpan(0, 0, 3);
@@ -21,6 +22,7 @@ namespace CysaRo.Views.MainViews
         {
             InitializeComponent();
             Loaded += GameDetails_Loaded;
+            Unloaded += GameDetails_Unloaded;
             PageContentsFlipView.SelectionChanged += PageContentsFlipView_SelectionChanged;
         }
 
@@ -34,9 +36,10 @@ namespace CysaRo.Views.MainViews
 
             // Checks every 500 ms and advances the carousel once more than three seconds pass
             // without a page change.
+            var cancellation = pageSwitcherCancellation = new CancellationTokenSource();
             pageSwitcherTask = Task.Run(() =>
             {
-                while (true)
+                while (!cancellation.IsCancellationRequested)
                 {
                     if (DateTime.Now - prevPageChangedTime > swipePageContentTimeSpan)
                     {
@@ -46,6 +49,12 @@ namespace CysaRo.Views.MainViews
                     Task.Delay(500).Wait();
                 }
             });
+        }
+
+        private void GameDetails_Unloaded(object sender, RoutedEventArgs e)
+        {
+            pageSwitcherCancellation?.Cancel();
+            pageSwitcherTask = null;
         }
 
         private void PageContentsFlipView_SelectionChanged(object sender, SelectionChangedEventArgs e)
