@@ -85,13 +85,13 @@ namespace AppFinderLibrary
                     "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall");
 
                 foreach (var x in windowsApps1)
-                    apps.Add((x));
+                    apps.Add(x);
                 foreach (var x in windowsApps2)
-                    apps.Add((x));
+                    apps.Add(x);
                 foreach (var x in windowsApps3)
-                    apps.Add((x));
+                    apps.Add(x);
                 foreach (var x in windowsApps4)
-                    apps.Add((x));
+                    apps.Add(x);
 
                 return apps;
             }

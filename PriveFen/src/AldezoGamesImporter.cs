@@ -98,7 +98,7 @@ namespace PriveFen
 			}
 			catch (Exception ex)
 			{
-				_logger.Error(ex, $"Failed import games");
+				_logger.Error(ex, "Failed import games");
 			}
 		}
 
@@ -179,7 +179,7 @@ namespace PriveFen
 			}
 			catch (Exception ex)
 			{
-				_logger.Error(ex, $"Uninstalling failed. Continue work.");
+				_logger.Error(ex, "Uninstalling failed. Continue work.");
 			}
 
 		}

@@ -41,8 +41,7 @@ namespace SelfUpdaterLibrary
         /// <exception cref="System.Exception">Exception due to failure to obtain a version number.</exception>
         public static Version GetExeVersion()
         {
-            Version result = Version.Parse(FileVersionInfo.GetVersionInfo(Process.GetCurrentProcess().MainModule!.FileName).FileVersion!);
-            return result;
+            return Version.Parse(FileVersionInfo.GetVersionInfo(Process.GetCurrentProcess().MainModule!.FileName).FileVersion!);
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Controls;
 using System.Windows.Input;
-using MouseWheelEventArgs = System.Windows.Input.MouseWheelEventArgs;
 using RoutedEventArgs = System.Windows.RoutedEventArgs;
 
 namespace CysaRo.Views.MainViews

@@ -59,7 +59,7 @@ public partial class Carousel : UserControl
         // A null item is ignored, but an item whose Uri is null throws.
         if(content == null) return;
 		
-		var uri = content?.Uri;
+		var uri = content.Uri;
 		if (uri == null)
 			throw new NullReferenceException("IPageContent.Uri is null");
 

@@ -26,8 +26,7 @@ namespace AppUpdaterLibrary.Impl
         /// <returns>Current installed version.</returns>
         private static Version GetInstalledVersion()
         {
-            Version result = Version.Parse(FileVersionInfo.GetVersionInfo(Process.GetCurrentProcess().MainModule!.FileName).FileVersion!);
-            return result;
+            return Version.Parse(FileVersionInfo.GetVersionInfo(Process.GetCurrentProcess().MainModule!.FileName).FileVersion!);
         }
 
         /// <summary>
