@@ -39,13 +39,17 @@ namespace Jobs.Tests
             using var cancellation = new CancellationTokenSource();
             var processed = new ConcurrentBag<int>();
             int completes = 0;
+            // Holds the items until the handler is attached, so no raise of Complete is missed.
+            using var attached = new ManualResetEventSlim();
 
             var work = new ParallelWork<int>(new ConcurrentBag<int>(Enumerable.Range(1, 100)), item =>
             {
+                attached.Wait();
                 processed.Add(item);
                 cancellation.Cancel();
             }, 2, cancellation.Token);
             work.Complete += (s, e) => Interlocked.Increment(ref completes);
+            attached.Set();
             work.Wait();
             Thread.Sleep(500);
 
